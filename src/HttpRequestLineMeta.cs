@@ -17,7 +17,7 @@ namespace jp.dip.cynomex.Common
         public string Path = "";
         public string QueryString = "";
         public string Protocol = "";
-        public HttpStreamType HttpType = HttpStreamType.orjinaru;
+        public HttpStreamType HttpType = HttpStreamType.noneHTTP;
         public HttpRequestLineMeta()
         {
         }
