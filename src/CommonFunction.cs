@@ -395,9 +395,9 @@ namespace jp.dip.cynomex.Common
             string header;
             string body;
             SeparateHeaderBody(iStr, out header, out body);
-            // Only the first header line is the request line. The full header is still passed on
-            // so Host can be read below.
-            SeparateRequestLineAndHttpType(header.Split(new char[] { '\n' })[0], UrlExtention, SessStr, out iHttpRequestLineMeta, defoPort);
+            // The whole header is passed on, so the stream type can be told from its Upgrade and
+            // Connection headers; the request line is read from its first line only.
+            SeparateRequestLineAndHttpType(header, UrlExtention, SessStr, out iHttpRequestLineMeta, defoPort);
             //Connectからだとホスト名とポートが出ないから。
             if (IsStringNull(iHttpRequestLineMeta.rHost))
             {
@@ -479,10 +479,11 @@ namespace jp.dip.cynomex.Common
                             url = tHako[1];
                             if (!IsStringNull(url))
                             {
-                                tHako = url.Split(new char[] { '/' });
+                                tHako = url.TrimStart(new char[] { '/' }).Split(new char[] { '/' });
                                 for (int j = 0; j < tHako.Length; j++)
                                 {
-                                    // Even segments are names and odd ones are values. For
+                                    // The slash after the extension is dropped, then even segments
+                                    // are names and odd ones are values. For
                                     // example, "/a/1/b/2" after the extension becomes "a=1&b=2". A
                                     // trailing name with no value ends as "name=".
                                     if (j % 2 == 0)
@@ -562,7 +563,8 @@ namespace jp.dip.cynomex.Common
         {
             if (!IsStringNull(iStr))
             {
-                string[] hako = iStr.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the first line is the request line; any header lines after it are left out.
+                string[] hako = iStr.Split(new char[] { '\n' })[0].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                 // Extra spaces are collapsed because empty entries are removed, so a doubled space
                 // does not shift method, target and protocol.
                 Method = hako[0];
@@ -697,9 +699,9 @@ namespace jp.dip.cynomex.Common
                     key = iHeaderValue.ToLower();
                     for (int i = 0; i < subList.Count; i++)
                     {
-                        // The match is exact apart from case. The stored value still has its
-                        // leading space, so callers see it only after trimming elsewhere.
-                        if (key == subList[i].ToLower())
+                        // The match is exact apart from case and the white space around the
+                        // stored value, which keeps the space after the colon.
+                        if (key == subList[i].Trim().ToLower())
                         {
                             ansBool = true;
                             break;
@@ -889,12 +891,17 @@ namespace jp.dip.cynomex.Common
         {
             // A bracketed IPv6 address with a port is split at the last colon. For example,
             // "[::1]:8080" gives host "[::1]" and port "8080". A bracketed address without a port
-            // goes through the plain first-colon split.
+            // is the host as a whole, with no port.
             if (iStr.StartsWith("[") && -1 < iStr.IndexOf("]:"))
             {
                 string[] hako = iStr.Split(new char[] { ':' });
                 rPort = hako[hako.Length - 1];
                 rHost = string.Join(":", hako, 0, hako.Length - 1);
+            }
+            else if (iStr.StartsWith("["))
+            {
+                rHost = iStr;
+                rPort = "";
             }
             else
             {
@@ -2251,13 +2258,9 @@ namespace jp.dip.cynomex.Common
             do
             {
                 isEOF = ReadLineFromStream(ref stream, out hako);
-                // Lines longer than 2 bytes always hold content. A 1-byte line counts as content
-                // only if it is not CR. A lone LF or CRLF is skipped as a leading blank line.
-                if (hako != null && 2 < hako.Length)
-                {
-                    isFound = true;
-                }
-                else if (hako != null && (1 == hako.Length) && (hako[0] != 0x0D))
+                // A lone LF or CRLF is skipped as a leading blank line; any other line holds
+                // content.
+                if (hako != null && (hako[0] != 0x0A) && !((2 == hako.Length) && (hako[0] == 0x0D)))
                 {
                     isFound = true;
                 }
@@ -2449,9 +2452,9 @@ namespace jp.dip.cynomex.Common
         public static string[] SplitMIME(byte[] hako, int offset, int len, string MimeDerim)
         {
             // Bytes are URL-encoded so binary content can be split as a string without decoding
-            // errors. "+" is turned into "%20" so spaces match the encoded boundary the same way
-            // on both sides.
-            return SplitMIME(HttpUtility.UrlEncode(hako, offset, len).Replace("+", "%20"), HttpUtility.UrlEncode(MimeDerim).Replace("+", "%20"));
+            // errors. "+" is turned into "%20" so spaces match the boundary, which the string
+            // overload encodes the same way.
+            return SplitMIME(HttpUtility.UrlEncode(hako, offset, len).Replace("+", "%20"), MimeDerim);
         }
 
         /// <summary>
