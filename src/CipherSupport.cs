@@ -161,7 +161,7 @@ namespace jp.dip.cynomex.Common
                 string Hako = "MACTripleDES,Rijndael,TripleDES,PkZip,Zeros,Adler32,APHash,BkdrHash,"
                     + "Cksum,Dha256,DjbHash,ElfHash,Fcs16,Fcs32,Fletcher8,Fletcher16,Fletcher32,Fnv,"
                     + "Fnv_32_0,Fnv_64_0,Fnv_32_1,Fnv_64_1,Fnv_32_1a,Fnv_64_1a,GHash,Keccak,Shake"
-                    + ",Gost3411,Skein,SHA512tGHash3,GHash5,GostHash,Has160,Haval,Haval_128_3,Haval_128_4"
+                    + ",Gost3411,Skein,SHA512t,GHash3,GHash5,GostHash,Has160,Haval,Haval_128_3,Haval_128_4"
                     + ",Haval_128_5,Haval_160_3,Haval_160_4,Haval_160_5,Haval_192_3,Haval_192_4,Haval_192_5"
                     + ",Haval_224_3,Haval_224_4,Haval_224_5,Haval_256_3,Haval_256_4,Haval_256_5,JenkinsHash"
                     + ",JSHash,Panama,Pjw32,RSHash,SdbmHash,Snefru2,Snefru2_128_4,Snefru2_256_4,Snefru2_128_8"

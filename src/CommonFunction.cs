@@ -1228,7 +1228,7 @@ namespace jp.dip.cynomex.Common
                             // order.
                             Array.Reverse(b);
                             uint addr = BitConverter.ToUInt32(b, 0);
-                            if ((addr > 0xE0000000) && (addr < 0xEFFFFFFF))
+                            if ((addr >= 0xE0000000) && (addr <= 0xEFFFFFFF))
                             {
                                 ansBool = true;
                             }
@@ -2826,8 +2826,7 @@ namespace jp.dip.cynomex.Common
             if (!IsStringNull(tStr))
             {
                 // Text starting with "%" is decoded before trimming. The second check catches
-                // encoded text that starts after whitespace, and it decodes the original string
-                // again.
+                // encoded text that starts after whitespace, and it decodes the trimmed text.
                 if (tStr.StartsWith("%"))
                 {
                     tStr = HttpUtility.UrlDecode(sourceStr, encoding);
@@ -2840,7 +2839,7 @@ namespace jp.dip.cynomex.Common
                 {
                     if (tStr.StartsWith("%"))
                     {
-                        tStr = HttpUtility.UrlDecode(sourceStr, encoding);
+                        tStr = HttpUtility.UrlDecode(tStr, encoding);
                         IsUrlEncoded = true;
                     }
                     // Only the outer characters are checked. A matching pair of braces, brackets
@@ -3295,16 +3294,15 @@ namespace jp.dip.cynomex.Common
         public static bool IsBSON(byte[] hako)
         {
             bool ans = false;
-            // More than 5 bytes are required: a 4-byte length plus at least one more byte plus the
-            // trailing zero terminator.
-            if (5 < hako.Length)
+            // At least 5 bytes are required: a 4-byte length plus the trailing zero terminator,
+            // which is the empty document.
+            if (4 < hako.Length)
             {
                 if (hako[hako.Length - 1] == 0)
                 {
                     // The first four bytes are read as a little-endian document length on
                     // little-endian hosts, and they must equal the whole buffer size. For example,
-                    // bytes 05 00 00 00 00 pass that check but are rejected by the size rule
-                    // above.
+                    // bytes 05 00 00 00 00 are the empty document.
                     if ((long)BitConverter.ToUInt32(hako, 0) == hako.Length)
                     {
                         ans = true;
@@ -3436,9 +3434,9 @@ namespace jp.dip.cynomex.Common
                                             else
                                             {
                                                 // Reaching the outermost closer with an empty stack
-                                                // ends the scan. lenB becomes the offset of that
-                                                // closer from idxB, not from scoreIndex.
-                                                lenB = i - idxB;
+                                                // ends the scan. lenB becomes the length from the
+                                                // opening bracket to that closer, both included.
+                                                lenB = i - scoreIndex + 1;
 
                                                 BraceCloseMode = true;
                                             }

@@ -353,7 +353,7 @@ namespace jp.dip.cynomex.Common
 
                 for (int i = 0; i < strlist.Count; i++)
                 {
-                    strlist[i] = CreateMIMEString(strlist[i], iCharSet, true, isForce);
+                    strlist[i] = CreateMIMEString(strlist[i], iCharSet, EncodeMode, isForce);
                 }
                 // Encoded words are joined with a single space; the space between adjacent encoded
                 // words is ignored when decoding.

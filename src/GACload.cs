@@ -57,9 +57,9 @@ namespace jp.dip.cynomex.Common
             string baseApath;
             if (directoryPathHako != null)
             {
-                // Every directory is searched, and a later directory overwrites an earlier result,
-                // including with null.
-                for (int i = 0; i < directoryPathHako.Length; i++)
+                // The directories are searched in order, and the first one that holds the DLL
+                // wins.
+                for (int i = 0; i < directoryPathHako.Length && CommonFunction.IsStringNull(result); i++)
                 {
                     if ((!CommonFunction.IsStringNull(directoryPathHako[i]))
                         &&System.IO.Directory.Exists(directoryPathHako[i]))

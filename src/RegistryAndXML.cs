@@ -336,16 +336,16 @@ namespace jp.dip.cynomex.Common
             XmlNode xmlTextNode = obj.CreateNode(XmlNodeType.Text, "", "");
             if (IsXML)
             {
-                // In XML mode the value is parsed as markup, so it must be well-formed; an empty
-                // text node is still appended after it.
+                // In XML mode the value is parsed as markup, so it must be well-formed, and no
+                // text node is appended after it.
                 xmlElement.InnerXml = iValue.Replace(null1str, "&#x00;").Replace(null2str, "&#x01;");
             }
             else
             {
                 // In text mode the value is stored as plain text and escaped on output.
                 xmlTextNode.Value = iValue;
+                xmlElement.AppendChild(xmlTextNode);
             }
-            xmlElement.AppendChild(xmlTextNode);
             OyaXmlElement.AppendChild(xmlElement);
         }
 

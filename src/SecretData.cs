@@ -106,6 +106,8 @@ namespace jp.dip.cynomex.Common
                         catch
                         {
                             //UnprotectでCryptographicExceptionが発生した場合は_secretは書き換わらない
+                            // The caller gets a copy, so wiping it leaves the stored secret as it was.
+                            ar = (byte[])this._secret.Clone();
                         }
                     }
                     else
@@ -149,10 +151,10 @@ namespace jp.dip.cynomex.Common
                         }
                         catch
                         {
-                            // If padding or protection fails, the caller's array is kept
-                            // unprotected with its own length, and GetSecret may then fail to
-                            // unprotect it.
-                            this._secret = hako;
+                            // If padding or protection fails, a copy of the caller's array is kept
+                            // unprotected with its own length, and GetSecret then hands out copies
+                            // of it.
+                            this._secret = (byte[])hako.Clone();
                             this._secretSize = (uint)hako.Length;
                         }
                     }
