@@ -31,7 +31,7 @@ public class SettingsAndSecurityTests
     [Fact]
     public void SettingsGoFromControlsThroughXmlToTheRegistryAndBack()
     {
-        string basePath = @"Software\jp.dip.cynomex.Common.Tests\" + Guid.NewGuid().ToString("N");
+        string basePath = @"Software\jp.dip.cynomex.Common.Tests";
         try
         {
             var doc = new XmlDocument();
