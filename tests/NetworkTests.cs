@@ -10,8 +10,15 @@ using System.Threading.Tasks;
 using jp.dip.cynomex.Common;
 using Xunit;
 
-public class NetworkTests
+public class NetworkTests : IClassFixture<TestCertificate>
 {
+    readonly X509Certificate2 certificate;
+
+    public NetworkTests(TestCertificate cert)
+    {
+        certificate = cert.Certificate;
+    }
+
     [Theory]
     [InlineData(new byte[] { 0x16, 0x03, 0x01 }, true)]
     [InlineData(new byte[] { 0x47, 0x45, 0x54 }, false)]
@@ -49,31 +56,25 @@ public class NetworkTests
     [Fact]
     public void ServerAndClientShakeHands()
     {
-        using (var cert = new TestCertificate())
-        {
-            string serverError, clientError;
-            Stream server, client;
-            Handshake(cert.Certificate, "localhost", out server, out serverError, out client, out clientError);
-            Assert.Equal("", serverError);
-            Assert.Equal("", clientError);
-            client.Write(new byte[] { 42 }, 0, 1);
-            client.Flush();
-            Assert.Equal(42, server.ReadByte());
-        }
+        string serverError, clientError;
+        Stream server, client;
+        Handshake(certificate, "localhost", out server, out serverError, out client, out clientError);
+        Assert.Equal("", serverError);
+        Assert.Equal("", clientError);
+        client.Write(new byte[] { 42 }, 0, 1);
+        client.Flush();
+        Assert.Equal(42, server.ReadByte());
     }
 
     [Fact]
     public void ClientRefusesCertificateForAnotherHost()
     {
-        using (var cert = new TestCertificate())
-        {
-            string serverError, clientError;
-            Stream server, client;
-            Handshake(cert.Certificate, "other.invalid", out server, out serverError, out client, out clientError);
-            Assert.StartsWith("Certificate error: RemoteCertificateNameMismatch", clientError);
-            Assert.Contains("CN=localhost", clientError);
-            Assert.IsType<NetworkStream>(client);
-        }
+        string serverError, clientError;
+        Stream server, client;
+        Handshake(certificate, "other.invalid", out server, out serverError, out client, out clientError);
+        Assert.StartsWith("Certificate error: RemoteCertificateNameMismatch", clientError);
+        Assert.Contains("CN=localhost", clientError);
+        Assert.IsType<NetworkStream>(client);
     }
 
     static void Handshake(X509Certificate cert, string host, out Stream server, out string serverError, out Stream client, out string clientError)
@@ -153,10 +154,10 @@ public class NetworkTests
 }
 
 /// <summary>
-/// A self-signed certificate for localhost, made with openssl and trusted by Mono for the test's
-/// lifetime.
+/// A self-signed certificate for localhost, made once with openssl and trusted by Mono while the
+/// network tests run.
 /// </summary>
-sealed class TestCertificate : IDisposable
+public sealed class TestCertificate : IDisposable
 {
     public X509Certificate2 Certificate;
     readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
