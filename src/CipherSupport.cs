@@ -136,14 +136,14 @@ namespace jp.dip.cynomex.Common
             return result;
         }
         /// <summary>
-        /// Unknown names map to none rather than throwing.
+        /// Unknown or null names map to none rather than throwing.
         /// </summary>
         public static PasswordAlgorithmType PasswordModeAlgorithmCode(string iStr)
         {
             string name = FixEnumName(iStr);
             PasswordAlgorithmType result = PasswordAlgorithmType.none;
             Type enumType = typeof(PasswordAlgorithmType);
-            if (Enum.IsDefined(enumType, name))
+            if (!CommonFunction.IsStringNull(name) && Enum.IsDefined(enumType, name))
             {
                 result = (PasswordAlgorithmType)Enum.Parse(enumType, name);
             }
@@ -151,11 +151,12 @@ namespace jp.dip.cynomex.Common
         }
         /// <summary>
         /// Upper-cases the input and then restores the listed spelling, so a case-insensitive name
-        /// matches its enum member. Names not in the list come back upper-cased.
+        /// matches its enum member. Names not in the list come back upper-cased, and null comes back
+        /// null.
         /// </summary>
         public static string FixEnumName(string iStr)
         {
-            string result = iStr.ToUpper();
+            string result = iStr?.ToUpper();
             if (!CommonFunction.IsStringNull(result))
             {
                 string Hako = "MACTripleDES,Rijndael,TripleDES,PkZip,Zeros,Adler32,APHash,BkdrHash,"

@@ -1786,10 +1786,9 @@ namespace jp.dip.cynomex.Common
         public static string EscapeCSV(string iStr)
         {
             // Quotes are doubled and every line break becomes a bare CR. The value is wrapped in
-            // quotes only when one of these changes happened, so commas alone do not cause
-            // quoting.
+            // quotes when one of these changes happened or it holds a comma.
             string ansStr = iStr.Replace("\"", "\"\"").Replace("\r\n", "\r").Replace("\n", "\r");
-            if (ansStr != iStr)
+            if (ansStr != iStr || ansStr.Contains(","))
             {
                 ansStr = "\"" + ansStr + "\"";
             }

@@ -100,10 +100,16 @@ namespace jp.dip.cynomex.Common
             {
                 // Reading happens outside the entry lock, so several readers may run SelectMain2
                 // at the same time.
-                ret = SelectMain2(mode, obj);
-                // The count is decreased only after a normal return; if SelectMain2 throws, the
-                // count stays raised.
-                CountUp(-1);
+                // The count is decreased even when SelectMain2 throws, so writers are not kept
+                // waiting.
+                try
+                {
+                    ret = SelectMain2(mode, obj);
+                }
+                finally
+                {
+                    CountUp(-1);
+                }
             }
             return ret;
         }

@@ -57,8 +57,8 @@ namespace jp.dip.cynomex.Common {
 					}
 					X509CertificateCollection myX509CertificateCollection = null;
 					// An empty or null host disables the name-mismatch check in
-					// ValidateServerCertificate.
-					string TargetHost = RemoteHostStr;
+					// ValidateServerCertificate; the handshake itself is given "" for null.
+					string TargetHost = RemoteHostStr ?? "";
 					if(myX509Certificate != null) {
 						// クライアント証明書が提示された
 						myX509CertificateCollection = new X509CertificateCollection();

@@ -15,6 +15,7 @@ public class HelperTests
     {
         public readonly ManualResetEventSlim Reading = new ManualResetEventSlim();
         public readonly ManualResetEventSlim Release = new ManualResetEventSlim(true);
+        public bool Fail;
 
         public BlockingList()
         {
@@ -30,6 +31,10 @@ public class HelperTests
         {
             Reading.Set();
             Release.Wait();
+            if (Fail)
+            {
+                throw new InvalidOperationException();
+            }
             return List.Count;
         }
     }
@@ -52,6 +57,10 @@ public class HelperTests
         Assert.Equal(0, reader.Result);
         Assert.True(writer.Wait(5000));
         Assert.Equal(1, list.Select(0, null));
+
+        list.Fail = true;
+        Assert.Throws<InvalidOperationException>(() => list.Select(0, null));
+        Assert.True(Task.Run(() => list.Select(2, "c")).Wait(5000));
     }
 
     [Fact]
@@ -171,7 +180,8 @@ public class HelperTests
         Assert.Null(CommonFunction.CreateListStringFromCSV(""));
         Assert.Equal("\"a\"\"b\"", CommonFunction.EscapeCSV("a\"b"));
         Assert.Equal("\"a\rb\rc\"", CommonFunction.EscapeCSV("a\r\nb\nc"));
-        Assert.Equal("a,b", CommonFunction.EscapeCSV("a,b"));
+        Assert.Equal("\"a,b\"", CommonFunction.EscapeCSV("a,b"));
+        Assert.Equal("ab", CommonFunction.EscapeCSV("ab"));
     }
 
     [Fact]

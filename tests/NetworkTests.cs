@@ -53,12 +53,14 @@ public class NetworkTests : IClassFixture<TestCertificate>
         Assert.Equal("tls, tls11", SSLConnection.GetSSLProtocolName(SslProtocols.Tls | SslProtocols.Tls11));
     }
 
-    [Fact]
-    public void ServerAndClientShakeHands()
+    [Theory]
+    [InlineData("localhost")]
+    [InlineData(null)]
+    public void ServerAndClientShakeHands(string host)
     {
         string serverError, clientError;
         Stream server, client;
-        Handshake(certificate, "localhost", out server, out serverError, out client, out clientError);
+        Handshake(certificate, host, out server, out serverError, out client, out clientError);
         Assert.Equal("", serverError);
         Assert.Equal("", clientError);
         client.Write(new byte[] { 42 }, 0, 1);

@@ -168,6 +168,8 @@ public class SettingsAndSecurityTests
         Assert.Equal("UNKNOWN", CipherSupport.FixEnumName("unknown"));
         Assert.Equal(PasswordAlgorithmType.PBKDF2, CipherSupport.PasswordModeAlgorithmCode("pbkdf2"));
         Assert.Equal(PasswordAlgorithmType.none, CipherSupport.PasswordModeAlgorithmCode("md5"));
+        Assert.Null(CipherSupport.FixEnumName(null));
+        Assert.Equal(PasswordAlgorithmType.none, CipherSupport.PasswordModeAlgorithmCode(null));
     }
 
     [Fact]
