@@ -100,9 +100,15 @@ namespace jp.dip.cynomex.Common
             foreach (string SubKeyName in iRegistryKey.GetSubKeyNames())
             {
                 RegistryKey key = iRegistryKey.OpenSubKey(SubKeyName);
-                XmlElement x = GetKeysFromRegistry(key, iXmlDocument);
-                key.Close();
-                xmlElement.AppendChild(x);
+                try
+                {
+                    XmlElement x = GetKeysFromRegistry(key, iXmlDocument);
+                    xmlElement.AppendChild(x);
+                }
+                finally
+                {
+                    key.Close();
+                }
             }
             return xmlElement;
         }
@@ -134,14 +140,18 @@ namespace jp.dip.cynomex.Common
             {
                 try
                 {
-                    // A failure while reading leaves a partial or empty document that is still
-                    // returned, and the key is not closed.
+                    // A failure while reading returns null, not a partial document, and the key
+                    // is closed either way.
                     XmlElement xmlElement = RegistryAndXML.GetKeysFromRegistry(reg, xmlDocument);
                     xmlDocument.AppendChild(xmlElement);
-                    reg.Close();
                 }
                 catch
                 {
+                    xmlDocument = null;
+                }
+                finally
+                {
+                    reg.Close();
                 }
             }
             else
@@ -162,7 +172,9 @@ namespace jp.dip.cynomex.Common
             lock (SettingSaveToRegistryLockObject)
             {
                 // CreateSubKey creates the parent path when it is absent, even for a delete.
-                DeleteRegistry(Registry.CurrentUser.CreateSubKey(regPath), KeyName);
+                RegistryKey reg = Registry.CurrentUser.CreateSubKey(regPath);
+                DeleteRegistry(reg, KeyName);
+                reg.Close();
             }
         }
         /// <summary>
@@ -206,6 +218,7 @@ namespace jp.dip.cynomex.Common
                 // An empty KeyName marks the root call: the root node's children are written under
                 // a key named after the root.
                 RegistryAndXML.SettingSaveToRegistry(iXmlNode, reg, "");
+                reg.Close();
             }//内部ロック
         }
         /// <summary>
