@@ -388,9 +388,10 @@ namespace jp.dip.cynomex.Common
                     }
                     else
                     {
-                        // URL encoding is used for Q mode, with '%' swapped for '='; spaces
-                        // therefore come out as '+'.
-                        ret = "Q" + "?" + HttpUtility.UrlEncode(ret, enc).Replace("%", "=");
+                        // URL encoding is used for Q mode, with '%' swapped for '=' and the hex
+                        // digits upper-cased; a space comes out as '_' and '_' itself as "=5F".
+                        ret = HttpUtility.UrlEncode(ret, enc).Replace("_", "%5F").Replace("+", "_");
+                        ret = "Q" + "?" + Regex.Replace(ret, "%..", m => m.Value.ToUpper()).Replace("%", "=");
                     }
                     ret = "=?" + iCharSet + "?" + ret + "?=";
                 }

@@ -50,7 +50,7 @@ public class MailTests
     public void WordsAreMadeInTheAskedMode()
     {
         Assert.Equal("=?utf-8?B?44GC?=", CommonMailFunction.CreateMIMEString("あ", "utf-8", true, false));
-        Assert.Equal("=?utf-8?Q?=e3=81=82?=", CommonMailFunction.CreateMIMEString("あ", "utf-8", false, false));
+        Assert.Equal("=?utf-8?Q?=E3=81=82?=", CommonMailFunction.CreateMIMEString("あ", "utf-8", false, false));
         Assert.Equal("abc", CommonMailFunction.CreateMIMEString("a\r\nbc", "utf-8", true, false));
         Assert.Equal("=?utf-8?B?YWJj?=", CommonMailFunction.CreateMIMEString("abc", "utf-8", true, true));
         Assert.Equal("abc", CommonMailFunction.CreateMIMEStringWrap("abc", "utf-8", true));
@@ -59,7 +59,7 @@ public class MailTests
         string wrapped = CommonMailFunction.CreateMIMEStringWrap(text, "utf-8", false, 38);
         string[] words = wrapped.Split(' ');
         Assert.True(1 < words.Length);
-        Assert.All(words, w => Assert.Matches(@"^=\?utf-8\?Q\?(=[0-9a-f]{2})+\?=$", w));
+        Assert.All(words, w => Assert.Matches(@"^=\?utf-8\?Q\?(=[0-9A-F]{2})+\?=$", w));
         Assert.Equal(text, DecodeWords(wrapped));
     }
 
