@@ -49,10 +49,9 @@ namespace jp.dip.cynomex.Common
             string hako = string.Join(",", Enum.GetNames(iEnum));
             if (!IsStringNull(ExceptionStr))
             {
-                // The exclusion is a plain substring removal over the joined names. It can cut
-                // part of a longer name, and empty entries left behind are dropped on the next
-                // line.
-                hako = hako.Replace(ExceptionStr, "");
+                // The exclusion removes whole names only, so it does not cut part of a longer
+                // name; empty entries left behind are dropped on the next line.
+                hako = ("," + hako + ",").Replace("," + ExceptionStr + ",", ",");
             }
             return string.Join(",", hako.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
         }
