@@ -49,6 +49,7 @@ public class HelperTests
         Assert.Equal(0, list.Select(-1, null));
 
         list.Release.Reset();
+        list.Reading.Reset();
         Task<object> reader = Task.Run(() => list.Select(0, null));
         Assert.True(list.Reading.Wait(5000));
         Task<object> writer = Task.Run(() => list.Select(2, "b"));
