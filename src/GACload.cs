@@ -54,7 +54,7 @@ namespace jp.dip.cynomex.Common
         public static string GACPathWithDirectoryPath(string name,string[] directoryPathHako)
         {
             string result = null;
-            string baseApath;
+            string systemRoot;
             if (directoryPathHako != null)
             {
                 // The directories are searched in order, and the first one that holds the DLL
@@ -64,29 +64,29 @@ namespace jp.dip.cynomex.Common
                     if ((!CommonFunction.IsStringNull(directoryPathHako[i]))
                         &&System.IO.Directory.Exists(directoryPathHako[i]))
                     {
-                        DirectoryInfo kondeAda = new DirectoryInfo(directoryPathHako[i]);
-                        result = GetDLLPath(name, kondeAda);
+                        DirectoryInfo searchDirectory = new DirectoryInfo(directoryPathHako[i]);
+                        result = GetDLLPath(name, searchDirectory);
                     }
                 }
             }
             if (CommonFunction.IsStringNull(result))
             {
-                baseApath = Environment.GetEnvironmentVariable("systemroot");
-                DirectoryInfo kondeA;
-                string kondeAAAA = baseApath + @"\Microsoft.NET\assembly\GAC_MSIL";
-                if (Directory.Exists(kondeAAAA))
+                systemRoot = Environment.GetEnvironmentVariable("systemroot");
+                DirectoryInfo gacDirectory;
+                string gacPath = systemRoot + @"\Microsoft.NET\assembly\GAC_MSIL";
+                if (Directory.Exists(gacPath))
                 {
-                    kondeA = new DirectoryInfo(kondeAAAA);
-                    result = GetGACPath(name, kondeA);
+                    gacDirectory = new DirectoryInfo(gacPath);
+                    result = GetGACPath(name, gacDirectory);
                }
 
                 if (CommonFunction.IsStringNull(result))
                 {
-                    kondeAAAA = baseApath + @"\assembly\GAC_MSIL";
-                    if (Directory.Exists(kondeAAAA))
+                    gacPath = systemRoot + @"\assembly\GAC_MSIL";
+                    if (Directory.Exists(gacPath))
                     {
-                        kondeA = new DirectoryInfo(kondeAAAA);
-                        result = GetGACPath(name, kondeA);
+                        gacDirectory = new DirectoryInfo(gacPath);
+                        result = GetGACPath(name, gacDirectory);
                     }
                 }
             }

@@ -410,20 +410,20 @@ namespace jp.dip.cynomex.Common
         {
             XmlElement ret = iXmlDocument.CreateElement(name);
             IList iList = icListBox.Items;
-            bool[] hakkeyota = new bool[iList.Count];
-            for (int i = 0; i < hakkeyota.Length; i++)
+            bool[] isCheckedHako = new bool[iList.Count];
+            for (int i = 0; i < isCheckedHako.Length; i++)
             {
-                hakkeyota[i] = false;
+                isCheckedHako[i] = false;
             }
             foreach (int j in icListBox.CheckedIndices)
             {
-                hakkeyota[j] = true;
+                isCheckedHako[j] = true;
             }
             int keta = iList.Count.ToString().Length;
             for (int i = 0; i < iList.Count; i++)
             {
                 string str = RegistryAndXML.regOff;
-                if (hakkeyota[i])
+                if (isCheckedHako[i])
                 {
                     str = RegistryAndXML.regOn;
                 }

@@ -27,14 +27,14 @@ namespace jp.dip.cynomex.Common
         /// <summary>
         /// 同期化オブジェクト
         /// </summary>
-        private object obj;
+        private object LockObject;
 
         /// <summary>
         /// パスワードを空にして初期化
         /// </summary>
         public SecretData()
         {
-            this.obj = new object();
+            this.LockObject = new object();
             // A null secret is stored as null, and GetSecret then returns null.
             SetSecret(null);
         }
@@ -45,7 +45,7 @@ namespace jp.dip.cynomex.Common
         /// <param name="hako"></param>
         public SecretData(byte[] hako)
         {
-            this.obj = new object();
+            this.LockObject = new object();
             SetSecret(hako);
         }
 
@@ -84,7 +84,7 @@ namespace jp.dip.cynomex.Common
         public byte[] GetSecret()
         {
             byte[] ar = null;
-            lock (this.obj)
+            lock (this.LockObject)
             {
                 try
                 {
@@ -127,7 +127,7 @@ namespace jp.dip.cynomex.Common
         /// </summary>
         public void SetSecret(byte[] hako)
         {
-            lock (this.obj)
+            lock (this.LockObject)
             {
                 try
                 {
