@@ -2375,33 +2375,33 @@ namespace jp.dip.cynomex.Common
                 string h1 = GetHeaderValue(iStr, hName);
                 if (!IsStringNull(h1))
                 {
-                    string[] str1 = h1.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] attributeHako = h1.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                     h1 = "";
-                    bool flag = false;
-                    for (int hi = 0; hi < str1.Length; hi++)
+                    bool isTypeFound = false;
+                    for (int hi = 0; hi < attributeHako.Length; hi++)
                     {
-                        str1[hi] = str1[hi].Trim();
-                        if (!IsStringNull(str1[hi]))
+                        attributeHako[hi] = attributeHako[hi].Trim();
+                        if (!IsStringNull(attributeHako[hi]))
                         {
                             // The disposition or type token must equal hValue after lower-casing,
                             // so hValue must be passed in lower case.
-                            if (str1[hi].ToLower() == hValue)
+                            if (attributeHako[hi].ToLower() == hValue)
                             {
-                                flag = true;
+                                isTypeFound = true;
                             }
-                            else if (str1[hi].Trim().StartsWith(haName))
+                            else if (attributeHako[hi].Trim().StartsWith(haName))
                             {
-                                h1 = str1[hi].Trim();
+                                h1 = attributeHako[hi].Trim();
                             }
                         }
                         // The result is returned on the first segment at which both the type token
                         // and the attribute have been seen, in either order.
-                        if (flag == true && 0 < h1.Length)
+                        if (isTypeFound == true && 0 < h1.Length)
                         {
-                            str1 = h1.Split(new char[] { '=' }, 2, StringSplitOptions.None);
-                            if (1 < str1.Length)
+                            attributeHako = h1.Split(new char[] { '=' }, 2, StringSplitOptions.None);
+                            if (1 < attributeHako.Length)
                             {
-                                h1 = str1[1].Trim();
+                                h1 = attributeHako[1].Trim();
                                 // An empty quoted value becomes an empty string. Other values lose
                                 // at most one quote at each end.
                                 if ((h1 == "\"\"") || (h1 == "''"))
@@ -3060,7 +3060,7 @@ namespace jp.dip.cynomex.Common
             codePoint = 0;
 
             int ans = -1;
-            bool criminalCode = false;
+            bool isSurrogate = false;
             // A pair is only checked when a following char exists. At the last index, a lone high
             // or low surrogate is flagged instead, and the result is then -1 because no second
             // char is there to combine.
@@ -3068,22 +3068,22 @@ namespace jp.dip.cynomex.Common
             {
                 if (Char.IsSurrogatePair(hako[index], hako[index + 1]))
                 {
-                    criminalCode = true;
+                    isSurrogate = true;
                 }
             }
             else
             {
                 if (Char.IsHighSurrogate(hako[index]))
                 {
-                    criminalCode = true;
+                    isSurrogate = true;
                 }
                 else if (Char.IsLowSurrogate(hako[index]))
                 {
-                    criminalCode = true;
+                    isSurrogate = true;
                 }
             }
             //サロゲートなら、変換
-            if (criminalCode)
+            if (isSurrogate)
             {
                 if (index + 1 < hako.Length)
                 {
@@ -3149,11 +3149,11 @@ namespace jp.dip.cynomex.Common
             {
                 // A random password is stretched with a random 8-byte salt through PBKDF2 to the
                 // requested length. len must be positive, or null is returned.
-                string mmm = Membership.GeneratePassword(128, 3);
+                string password = Membership.GeneratePassword(128, 3);
                 RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
                 hako = new byte[8];
                 rng.GetBytes(hako);
-                var d = new Rfc2898DeriveBytes(mmm, hako);
+                var d = new Rfc2898DeriveBytes(password, hako);
                 hako = d.GetBytes(len);
             }
             return hako;
