@@ -171,7 +171,7 @@ namespace jp.dip.cynomex.Common
                     + ",ZeroPadding"
                     +",BC_AESFast,BC_AESLight,BC_Blowfish,BC_Camellia,BC_CamelliaLight,BC_Rijndael,BC_Serpent"
                     +",BC_Tnepres,BC_Twofish,BC_Threefish,BC_Noekeon,BC_Salsa20,BC_XSalsa20,BC_VMPCKsa3"
-                    +",BouncyCastleRandom,CryptoRandom,MersenneTwister,RanrotB,MotherOfAll,XorShift,Well,Random"; ;
+                    +",BouncyCastleRandom,CryptoRandom,MersenneTwister,RanrotB,MotherOfAll,XorShift,Well,Random";
                 // The commas around each name make IndexOf match whole names only, so "FNV" does
                 // not hit "FNV_32_0".
                 string enumHako = "," + Hako + ",";

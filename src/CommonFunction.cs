@@ -221,7 +221,7 @@ namespace jp.dip.cynomex.Common
                     address = IPAddress.Any;
                 }
             }
-            return new IPEndPoint(address, (int)iPort);
+            return new IPEndPoint(address, iPort);
         }
 
         /// <summary>
@@ -1546,9 +1546,8 @@ namespace jp.dip.cynomex.Common
         /// <param name="len"></param>
         public static void AppendFileFromByteArray(object LockObj, string fileName, byte[] hako, int len)
         {
-            object obj = LockObj;
             //書き込み禁止
-            Monitor.Enter(obj);
+            Monitor.Enter(LockObj);
             try
             {
                 // The stream is closed inside the try, so a failed write leaves it to
@@ -1563,7 +1562,7 @@ namespace jp.dip.cynomex.Common
             }
             finally
             {
-                Monitor.Exit(obj);
+                Monitor.Exit(LockObj);
             }
         }
 
@@ -1807,7 +1806,7 @@ namespace jp.dip.cynomex.Common
         /// <returns></returns>
         public static int IntervalTime(DateTime from, DateTime to, TimeEnum iType)
         {
-            TimeSpan Kabe = (TimeSpan)(to - from);
+            TimeSpan Kabe = to - from;
             int Intarbol = 0;
             switch (iType)
             {
@@ -2293,9 +2292,8 @@ namespace jp.dip.cynomex.Common
             // mark was seen, even if some bytes were read.
             while ((i = stream.ReadByte()) > -1)
             {
-                byte[] iHako = new byte[] { (byte)i };
                 tmp.WriteByte((byte)i);
-                if (iHako[0] == b)
+                if ((byte)i == b)
                 {
                     isEOF = false;
                     break;
@@ -2396,7 +2394,7 @@ namespace jp.dip.cynomex.Common
                         }
                         // The result is returned on the first segment at which both the type token
                         // and the attribute have been seen, in either order.
-                        if (isTypeFound == true && 0 < h1.Length)
+                        if (isTypeFound && 0 < h1.Length)
                         {
                             attributeHako = h1.Split(new char[] { '=' }, 2, StringSplitOptions.None);
                             if (1 < attributeHako.Length)
@@ -2897,7 +2895,7 @@ namespace jp.dip.cynomex.Common
             string ansStr = iStr;
             // The replacement is the char itself. Its first default-code-page byte forms the "%xx"
             // pattern, which is replaced in mixed, lower and upper case.
-            string rp = c.ToString() ?? "";
+            string rp = c.ToString();
             byte[] hako = Encoding.Default.GetBytes(new char[] { c });
             string bRp = @"%" + BitConverter.ToString(new byte[] { hako[0] });
             ansStr = ansStr.Replace(bRp, rp).Replace(bRp.ToLower(), rp).Replace(bRp.ToUpper(), rp);

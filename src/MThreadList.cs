@@ -55,7 +55,7 @@ namespace jp.dip.cynomex.Common
         {
             // Positive modes change the list and return null; zero or negative modes read through
             // SelectMain2.
-            Object ret = default(Object);
+            Object ret = null;
 
             lock (this.AddLockObject)
             {
