@@ -50,8 +50,9 @@ namespace jp.dip.cynomex.Common
             if (!IsStringNull(ExceptionStr))
             {
                 // The exclusion removes whole names only, so it does not cut part of a longer
-                // name; empty entries left behind are dropped on the next line.
-                hako = ("," + hako + ",").Replace("," + ExceptionStr + ",", ",");
+                // name; commas around the pattern are trimmed before it is wrapped, and empty
+                // entries left behind are dropped on the next line.
+                hako = ("," + hako + ",").Replace("," + ExceptionStr.Trim(',') + ",", ",");
             }
             return string.Join(",", hako.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
         }

@@ -106,6 +106,7 @@ public class HelperTests
     public void TextHelpers()
     {
         Assert.Equal("none,JSON", CommonFunction.GetListBroadcastOption(typeof(StringType), "XML"));
+        Assert.Equal("Months,Days,Hours,Minutes,Seconds,MilliSeconds", CommonFunction.GetListBroadcastOption(typeof(TimeEnum), "Years,"));
         Assert.Equal("Years,\tMonths,\tDays\n\tHours,\tMinutes,\tSeconds\n\tMilliSeconds", CommonFunction.GetListBroadcastOption2(typeof(TimeEnum), null, "\t", 2, 0));
         Assert.Equal("none,\t\tJSON,\t\tXML", CommonFunction.GetListBroadcastOption2(typeof(StringType), "", "", 5, 1));
         Assert.True(CommonFunction.IsStringNull(null));
